@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using OuyaSDK;
+using static OuyaSDK;
 
 public class SceneMainMenu : MonoBehaviour {
 	public AudioClip audioMenuClip;
@@ -959,9 +959,9 @@ public class SceneMainMenu : MonoBehaviour {
 		gs = playerMoveScript.GetGameStatistics();
 		
 		if (gs.gameOver) {
-			focusedControl = mainMenuControlNames[(int)mainMenuENUM.newGame]; // for default on load
+			focusedControl = lastFocusedControlMainMenu = mainMenuControlNames[(int)mainMenuENUM.newGame]; // for default on load
 		} else {
-			focusedControl = mainMenuControlNames[(int)mainMenuENUM.resumeGame]; // for default on load from playing game or a stop
+			focusedControl = lastFocusedControlMainMenu = mainMenuControlNames[(int)mainMenuENUM.resumeGame]; // for default on load from playing game or a stop
 		}
 		
 		// always initialize theme - was not leaving Title Screen or maybe seee in Life guage not displaying

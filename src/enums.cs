@@ -68,15 +68,15 @@ public static class TUNNEL_COLOR
 
 public static class PARTICLE_TAG
 {
-	public static string Protect 				= "Protect";
-	public static string DestroyOther 			= "DestroyOther";
-	public static string DestroyHarmful 		= "DestroyHarmful";
-	public static string DestroyLaser 			= "DestroyLaser";
-	public static string DestroyCapture 		= "DestroyCapture";
-	public static string DestroyMagnet 			= "DestroyMagnet";
-	public static string Bonus 					= "Bonus";
-	public static string BonusMultiple 			= "BonusMultiple";
-	public static string ProtectDestroyed 		= "ProtectDestroyed";
+	public const string Protect 				= "Protect";
+	public const string DestroyOther 			= "DestroyOther";
+	public const string DestroyHarmful 		= "DestroyHarmful";
+	public const string DestroyLaser 			= "DestroyLaser";
+	public const string DestroyCapture 		= "DestroyCapture";
+	public const string DestroyMagnet 			= "DestroyMagnet";
+	public const string Bonus 					= "Bonus";
+	public const string BonusMultiple 			= "BonusMultiple";
+	public const string ProtectDestroyed 		= "ProtectDestroyed";
 }
 
 /// <summary>

@@ -1,0 +1,68 @@
+/*
+ * Test helpers: a fresh scene from the start's own builder, over a fresh data folder, driven by
+ * the start's own input words. The engine stand-in is static, so tests run one at a time.
+ */
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Play : IDisposable
+{
+	protected readonly string data = Path.Combine(Path.GetTempPath(), "tunnelgame-tests", Guid.NewGuid().ToString("N"));
+
+	protected Play()
+	{
+		Application.persistentDataPath = data;
+		Program.Start();
+	}
+
+	public void Dispose() { Engine.Reset(); }
+
+	protected static string Run(string words) { Program.Run(words); return Program.Screen(); }
+	protected static string Screen { get { return Program.Screen(); } }
+	protected static GameObject Player { get { return GameObject.Find("player01"); } }
+	protected static PlayerMove Move { get { return Player.GetComponent<PlayerMove>(); } }
+	protected static StatisticsLevel Level { get { return Move.GetLevelStatistics(); } }
+	protected static AudioSource Voice { get { return GameObject.Find("AudioDirector").audio; } }
+
+	/// <summary>The scene's active particles that carry the tag.</summary>
+	protected static Rigidbody[] Particles(string tag)
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(Rigidbody)).Cast<Rigidbody>().Where(r => r.tag == tag).ToArray();
+	}
+
+	/// <summary>From How to Play to a new game at level 1.</summary>
+	protected static string NewGame() { return Run("o up o"); }
+
+	/// <summary>Puts the player level with the particle, some way off, and turns it to face it.</summary>
+	protected static void Face(Rigidbody target, float distance = 15)
+	{
+		Vector3 away = Player.transform.forward;
+		away.y = 0;
+		Player.transform.position = target.position - away.normalized * distance;
+		Player.transform.rotation = Quaternion.LookRotation(target.position - Player.transform.position);
+	}
+
+	/// <summary>Aims at the particle for a frame, so the cross hair finds it, then fires.</summary>
+	protected static void Shoot(Rigidbody target)
+	{
+		Face(target);
+		Program.Frames(1);
+		Face(target);
+		Run("r1");
+	}
+
+	/// <summary>Shoots every harmful particle, then waits out the end-of-level pause.</summary>
+	protected static string ClearLevel()
+	{
+		for (int shot = 0; shot < 60 && Particles(PARTICLE_TAG.DestroyHarmful).Length > 0; shot++)
+		{
+			Shoot(Particles(PARTICLE_TAG.DestroyHarmful)[0]);
+		}
+		return Run("wait 2");
+	}
+}
