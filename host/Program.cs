@@ -68,14 +68,19 @@ public static class Program
 			else if (pair.Length == 2 && axes.ContainsKey(pair[0]))
 			{
 				Input.SetAxis(OuyaSDK.GetUnityAxisName(axes[pair[0]], PlayerInput.Player), float.Parse(pair[1], CultureInfo.InvariantCulture));
+				Frames(1);
 			}
 			else if (word == "wait" && i + 1 < words.Length)
 			{
 				Frames((int)Math.Round(float.Parse(words[++i], CultureInfo.InvariantCulture) / FrameTime));
 			}
-			else if (word == "menu") OuyaSDK.RaiseMenuButton();
-			else if (word == "pause") OuyaSDK.RaisePause();
-			else if (word == "resume") OuyaSDK.RaiseResume();
+			else if (word == "menu" || word == "pause" || word == "resume")
+			{
+				if (word == "menu") OuyaSDK.RaiseMenuButton();
+				if (word == "pause") OuyaSDK.RaisePause();
+				if (word == "resume") OuyaSDK.RaiseResume();
+				Frames(1);
+			}
 			else Console.WriteLine("unknown word: " + word);
 		}
 	}

@@ -38,10 +38,11 @@ public abstract class Play : IDisposable
 	/// <summary>From How to Play to a new game at level 1.</summary>
 	protected static string NewGame() { return Run("o up o"); }
 
-	/// <summary>Puts the player level with the particle, some way off, and turns it to face it.</summary>
-	protected static void Face(Rigidbody target, float distance = 15)
+	/// <summary>Puts the player level with the particle, some way behind it on its course, and turns
+	/// it to face the particle, so that the particle keeps in the line of sight as it moves.</summary>
+	protected static void Face(Rigidbody target, float distance = 8)
 	{
-		Vector3 away = Player.transform.forward;
+		Vector3 away = target.velocity.magnitude > 1 ? target.velocity : Player.transform.forward;
 		away.y = 0;
 		Player.transform.position = target.position - away.normalized * distance;
 		Player.transform.rotation = Quaternion.LookRotation(target.position - Player.transform.position);

@@ -1,0 +1,230 @@
+/*
+ * Play: moving, the laser, the grippers, the particle world, level end, pause and the console's
+ * events (jobs 10 to 16, 20 and 21), through the start's scene and input words.
+ */
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests : Play
+{
+	[Fact]
+	public void SticksMoveAndTurnThePlayerAndPitchStaysInTheTunnel()
+	{
+		NewGame();
+		Vector3 start = Player.transform.position;
+		float yaw = Player.transform.eulerAngles.y;
+		Run("ly=-1 rx=1 wait 0.5 ly=0 rx=0");
+		Assert.True(Vector3.Distance(start, Player.transform.position) > 20);
+		Assert.NotEqual(yaw, Player.transform.eulerAngles.y);
+		Run("ry=-1 wait 1 ry=0");
+		Assert.Equal(290, Player.transform.eulerAngles.x, 1);
+		Run("ry=1 wait 1 ry=0");
+		Assert.Equal(70, Player.transform.eulerAngles.x, 1);
+	}
+
+	[Fact]
+	public void CrossHairFollowsTheClosestTargetButNotRedBloodCells()
+	{
+		NewGame();
+		Rigidbody cell = Particles(PARTICLE_TAG.Protect)[0];
+		Face(cell, 6);
+		Run("wait 0.1");
+		Assert.Null(GameObject.Find("crossHair"));
+		Face(Particles(PARTICLE_TAG.DestroyHarmful)[0], 6);
+		Run("wait 0.05");
+		Assert.NotNull(GameObject.Find("crossHair"));
+	}
+
+	[Fact]
+	public void LaserExplodesTheTargetAndTheHudCountsThePointsIn()
+	{
+		NewGame();
+		Rigidbody enemy = Particles(PARTICLE_TAG.DestroyHarmful)[0];
+		Shoot(enemy);
+		Assert.False(enemy.gameObject.activeSelf);
+		Assert.Equal(1, Level.harmfulCount);
+		Assert.Contains("gamePoints: +100", Screen);
+		Assert.Contains("1 Enemy Left", Screen);
+		Assert.Contains("gameScore: 100", Run("wait 1"));
+		Run("wait 1");
+		Assert.Equal("ememyLeft", Voice.clip.name);
+	}
+
+	[Fact]
+	public void LaserHitsTheNearestParticlePastOneAroundThePlayer()
+	{
+		NewGame();
+		Rigidbody near = Particles(PARTICLE_TAG.DestroyHarmful)[0], far = Particles(PARTICLE_TAG.DestroyHarmful)[1], around = Particles(PARTICLE_TAG.Bonus)[0];
+		Face(near);
+		far.position = near.position + Player.transform.forward * 10;
+		around.position = Player.transform.position;
+		Run("r1");
+		Assert.Equal((false, true, true), (near.gameObject.activeSelf, far.gameObject.activeSelf, around.gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void BoosterSpeedsAnEnemyOncePerMeeting()
+	{
+		NewGame();
+		Rigidbody enemy = Particles(PARTICLE_TAG.DestroyHarmful)[0];
+		GameObject booster = ((ParticleBooster)UnityEngine.Object.FindObjectsOfType(typeof(ParticleBooster))[0]).gameObject;
+		Run("wait 0.2");
+		float cruising = enemy.velocity.magnitude;
+		for (int meeting = 1; meeting <= 2; meeting++)
+		{
+			for (int frame = 0; frame < 10; frame++)
+			{
+				enemy.position = booster.transform.position;
+				Program.Frames(1);
+			}
+			Assert.Equal(cruising + meeting * 16, enemy.velocity.magnitude, 1);
+			enemy.position = booster.transform.position + new Vector3(0, 100, 0);
+			Program.Frames(1);
+		}
+	}
+
+	[Fact]
+	public void GripsStoreABonusAndElectrocuteAnEnemyForTriplePoints()
+	{
+		NewGame();
+		Run("l1 wait 1");
+		Rigidbody bonus = Particles(PARTICLE_TAG.BonusMultiple)[0];
+		Face(bonus, 6);
+		Run("wait 0.1 l2 wait 3");
+		Assert.Equal((1, 1, 150), (Level.bonusMultipleStoreCount, Level.bonusMultipleCount, Level.points + Level.score));
+		Assert.False(bonus.gameObject.activeSelf);
+
+		Rigidbody enemy = Particles(PARTICLE_TAG.DestroyHarmful)[0];
+		Face(enemy, 6);
+		Run("wait 0.1 l2 wait 2");
+		Assert.Equal((1, 1, 300), (Level.destroyedByCapture, Level.harmfulCount, Level.points + Level.score - 150));
+		Assert.False(enemy.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void EnemiesDestroyRedBloodCellsBoostersSpeedThemAndMagnetsHoldCholesterol()
+	{
+		NewGame();
+		Rigidbody enemy = Particles(PARTICLE_TAG.DestroyHarmful)[0], cell = Particles(PARTICLE_TAG.Protect)[0];
+		enemy.position = cell.position + new Vector3(0, 0, 3);
+		Run("wait 0.1");
+		Assert.False(cell.gameObject.activeSelf);
+		Assert.Equal((98, 1), (Level.redBloodCellsCount, Level.redBloodCellsDestroyedByHarmfulCount));
+
+		GameObject booster = ((ParticleBooster)UnityEngine.Object.FindObjectsOfType(typeof(ParticleBooster))[0]).gameObject;
+		enemy.position = booster.transform.position;
+		float speed = enemy.velocity.magnitude;
+		Program.Frames(1);
+		Assert.True(enemy.velocity.magnitude > speed + 10);
+
+		GameObject magnet = ((ParticleMagnet)UnityEngine.Object.FindObjectsOfType(typeof(ParticleMagnet))[0]).gameObject;
+		Rigidbody cholesterol = Particles(PARTICLE_TAG.DestroyMagnet)[0];
+		for (int i = 0; i < 40 && cholesterol.constraints == RigidbodyConstraints.None; i++)
+		{
+			cholesterol.position = magnet.transform.position + new Vector3(0, 100, 0);
+			Program.Frames(1);
+			cholesterol.position = magnet.transform.position;
+			Program.Frames(1);
+		}
+		Vector3 held = cholesterol.position;
+		Run("wait 0.5");
+		Assert.Equal(held, cholesterol.position);
+	}
+
+	[Fact]
+	public void ParticlesThatLeaveTheTunnelSoonAfterSetupAreBroughtBack()
+	{
+		NewGame();
+		Rigidbody bonus = Particles(PARTICLE_TAG.Bonus)[0];
+		bonus.position = new Vector3(5000, 0, 0);
+		Program.Frames(1);
+		Assert.True(bonus.position.magnitude < 300);
+	}
+
+	[Fact]
+	public void LevelEndShowsTheSummarySavesAndOGoesOnToTheNextLevel()
+	{
+		NewGame();
+		string summary = ClearLevel();
+		Assert.Contains("Enemies Destroyed", summary);
+		Assert.Contains("Red Blood Cells Remaining", summary);
+		Assert.Contains("HINT:", summary);
+		Assert.Contains("CONTINUE", summary);
+		StatisticsGame game;
+		StatisticsLevel next;
+		Assert.True(Storage.Load(out game));
+		Assert.True(Storage.Load(out next, 2));
+		Assert.Equal((2, false, 2), (game.gameLevel, game.gameOver, next.level));
+		Assert.Contains("levelNumber: 2", Run("o"));
+		Assert.Equal(Level.redBloodCellsCount, Particles(PARTICLE_TAG.Protect).Length);
+	}
+
+	[Fact]
+	public void UOnTheLevelSummaryPausesToTheMainMenu()
+	{
+		NewGame();
+		ClearLevel();
+		Assert.Contains("> Resume Game (Level 2)", Run("u"));
+	}
+
+	[Fact]
+	public void FinishingTheLastFreeLevelUnpaidEndsTheGameWithTheUnlockPrompt()
+	{
+		StatisticsGame game = new StatisticsGame { gameLevel = 5, crc = 5 };
+		Storage.Save(game);
+		Storage.Save(new StatisticsLevel { level = 5, crc = 5, redBloodCellsCount = 99, totalRedBloodCellsCount = 99 });
+		Assert.Contains("levelNumber: 5", Run("o o"));
+		string summary = ClearLevel();
+		Assert.Contains("Game Over", summary);
+		Assert.Contains("completed all FREE levels", summary);
+		Assert.Contains("Unlock the Full Game", summary);
+		Assert.Contains("MAIN MENU", summary);
+		Assert.Contains("> New Game", Run("o"));
+	}
+
+	[Fact]
+	public void MenuPausesThePlayAndResumeGameGoesOn()
+	{
+		NewGame();
+		Run("wait 0.5");
+		Vector3 enemy = Particles(PARTICLE_TAG.DestroyHarmful)[0].position;
+		Assert.Contains("> Resume Game", Run("menu"));
+		Run("wait 1");
+		Assert.Equal(enemy, Particles(PARTICLE_TAG.DestroyHarmful)[0].position);
+		Assert.Contains("levelNumber: 1", Run("o wait 0.5"));
+		Assert.NotEqual(enemy, Particles(PARTICLE_TAG.DestroyHarmful)[0].position);
+	}
+
+	[Fact]
+	public void ConsoleEventsReachPlayerMove()
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try { Run("menu pause resume"); }
+		finally { Console.SetOut(console); }
+		Assert.Contains("OuyaMenuButtonUp", log.ToString());
+		Assert.Contains("OuyaMenuAppearing", log.ToString());
+		Assert.Contains("OuyaOnPause", log.ToString());
+		Assert.Contains("OuyaOnResume", log.ToString());
+	}
+
+	[Fact]
+	public void ParticleTexturesAreFoundByNameParsedAndShuffled()
+	{
+		Assert.Equal("green__bacterium--1_2-2_1", ParticleTextures.Find("green__bacterium--1_2-2_1").name);
+		Assert.Null(ParticleTextures.Find("missing"));
+		Assert.Equal(new[] { "greenLight_yellow__chain--1_1-1_2", "green__bacterium--1_2-2_1" }, ParticleTextures.StartsWith("green").Select(t => t.name).Distinct().OrderBy(n => n, StringComparer.Ordinal));
+		Assert.DoesNotContain(ParticleTextures.NotContain("red", "blue"), t => t.name.Contains("red") || t.name.Contains("blue"));
+		Assert.Contains(ParticleTextures.NotContain("red"), t => t.name.Contains("blue"));
+		Assert.Equal(10, ParticleTextures.All().Select(t => t.name).Distinct().Count());
+		Assert.Equal(new[] { new Vector2(1, 2), new Vector2(2, 1) }, ParticleTextures.ExtractScaleFromName("green__bacterium--1_2-2_1"));
+		var all = ParticleTextures.All();
+		var shuffled = ParticleTextures.Randomize(all);
+		Assert.Same(all, shuffled);
+		Assert.Equal(ParticleTextures.All().Select(t => t.name).OrderBy(n => n), shuffled.Select(t => t.name).OrderBy(n => n));
+	}
+}
