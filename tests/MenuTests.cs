@@ -60,6 +60,16 @@ public class MenuTests : Play
 	}
 
 	[Fact]
+	public void APaidGameHidesTheUnlockEntry()
+	{
+		typeof(OuyaGameObject).GetField("purchased", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(OuyaGameObject.Singleton, true);
+		string menu = Run("o up up");
+		Assert.Contains("Main Menu", menu);
+		Assert.DoesNotContain("Unlock FULL Game", menu);
+		Assert.Contains("> New Game", menu);
+	}
+
+	[Fact]
 	public void BuyMenuWithoutProductsSaysWhyAndAReturns()
 	{
 		OuyaGameObject.Singleton.products.Clear();

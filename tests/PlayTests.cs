@@ -87,20 +87,26 @@ public class PlayTests : Play
 	}
 
 	[Fact]
-	public void GripsStoreABonusAndElectrocuteAnEnemyForTriplePoints()
+	public void GripsStoreBonusesForARedBloodCellAndElectrocuteAnEnemyForTriplePoints()
 	{
 		NewGame();
+		Rigidbody cell = Particles(PARTICLE_TAG.Protect)[0];
+		Particles(PARTICLE_TAG.DestroyHarmful)[1].position = cell.position;
 		Run("l1 wait 1");
-		Rigidbody bonus = Particles(PARTICLE_TAG.BonusMultiple)[0];
-		Face(bonus, 6);
-		Run("wait 0.1 l2 wait 3");
-		Assert.Equal((1, 1, 150), (Level.bonusMultipleStoreCount, Level.bonusMultipleCount, Level.points + Level.score));
-		Assert.False(bonus.gameObject.activeSelf);
+		foreach (Rigidbody bonus in Particles(PARTICLE_TAG.BonusMultiple))
+		{
+			Face(bonus, 6);
+			Run("wait 0.1 l2 wait 3");
+			Assert.False(bonus.gameObject.activeSelf);
+		}
+		Assert.Equal((2, 1, 300), (Level.bonusMultipleStoreCount, Level.bonusRedBloodCellCount, Level.points + Level.score));
+		Assert.Equal(100, Level.totalRedBloodCellsCount);
+		Assert.True(cell.gameObject.activeSelf);
 
 		Rigidbody enemy = Particles(PARTICLE_TAG.DestroyHarmful)[0];
 		Face(enemy, 6);
 		Run("wait 0.1 l2 wait 2");
-		Assert.Equal((1, 1, 300), (Level.destroyedByCapture, Level.harmfulCount, Level.points + Level.score - 150));
+		Assert.Equal((1, 1, 600), (Level.destroyedByCapture, Level.harmfulCount, Level.points + Level.score));
 		Assert.False(enemy.gameObject.activeSelf);
 	}
 

@@ -13,14 +13,12 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
-		public override string ToString() { return string.Format("({0:0.0}, {1:0.0})", x, y); }
 	}
 
 	public struct Vector3
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) { }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -180,8 +178,6 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2; } }
-		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 
 		internal static Bounds Of(System.Collections.Generic.IEnumerable<Vector3> points)
