@@ -20,7 +20,11 @@ public abstract class Play : IDisposable
 		Program.Start();
 	}
 
-	public void Dispose() { Engine.Reset(); }
+	public void Dispose()
+	{
+		Engine.Reset();
+		if (Directory.Exists(data)) Directory.Delete(data, true);
+	}
 
 	protected static string Run(string words) { Program.Run(words); return Program.Screen(); }
 	protected static string Screen { get { return Program.Screen(); } }
