@@ -98,14 +98,9 @@ namespace UnityEngine
 		static List<Collider> Spheres()
 		{
 			List<Collider> list = new List<Collider>();
-			foreach (GameObject g in Engine.objects)
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
 			{
-				if (!g.activeInHierarchy) continue;
-				foreach (Component c in g.components)
-				{
-					Collider s = c as Collider;
-					if (s != null && s.enabled && s.Radius >= 0) list.Add(s);
-				}
+				if (c.enabled && c.Radius >= 0) list.Add(c);
 			}
 			return list;
 		}
