@@ -42,6 +42,9 @@ public abstract class Play : IDisposable
 	/// <summary>From How to Play to a new game at level 1.</summary>
 	protected static string NewGame() { return Run("o up o"); }
 
+	/// <summary>High above the tunnel, where the grippers catch nothing while they wait.</summary>
+	protected static readonly Vector3 OutOfTheFlow = new Vector3(0, 500, 0);
+
 	/// <summary>Puts the player level with the particle, some way behind it on its course, and turns
 	/// it to face the particle, so that the particle keeps in the line of sight as it moves.</summary>
 	protected static void Face(Rigidbody target, float distance = 8)

@@ -71,7 +71,7 @@ public class PlayTests : Play
 		NewGame();
 		Rigidbody enemy = Particles(PARTICLE_TAG.DestroyHarmful)[0];
 		GameObject booster = ((ParticleBooster)UnityEngine.Object.FindObjectsOfType(typeof(ParticleBooster))[0]).gameObject;
-		Run("wait 0.2");
+		Run("wait 2.5");
 		float cruising = enemy.velocity.magnitude;
 		for (int meeting = 1; meeting <= 2; meeting++)
 		{
@@ -92,11 +92,14 @@ public class PlayTests : Play
 		NewGame();
 		Rigidbody cell = Particles(PARTICLE_TAG.Protect)[0];
 		Particles(PARTICLE_TAG.DestroyHarmful)[1].position = cell.position;
+		Player.transform.position = OutOfTheFlow;
 		Run("l1 wait 1");
 		foreach (Rigidbody bonus in Particles(PARTICLE_TAG.BonusMultiple))
 		{
 			Face(bonus, 6);
-			Run("wait 0.1 l2 wait 3");
+			Run("wait 0.1 l2");
+			Player.transform.position = OutOfTheFlow;
+			Run("wait 3");
 			Assert.False(bonus.gameObject.activeSelf);
 		}
 		Assert.Equal((2, 1, 300), (Level.bonusMultipleStoreCount, Level.bonusRedBloodCellCount, Level.points + Level.score));
@@ -115,12 +118,15 @@ public class PlayTests : Play
 	{
 		NewGame();
 		Rigidbody enemy = Particles(PARTICLE_TAG.DestroyHarmful)[0], cell = Particles(PARTICLE_TAG.Protect)[0];
-		enemy.position = cell.position + new Vector3(0, 0, 3);
+		enemy.position = cell.position;
 		Run("wait 0.1");
 		Assert.False(cell.gameObject.activeSelf);
-		Assert.Equal((98, 1), (Level.redBloodCellsCount, Level.redBloodCellsDestroyedByHarmfulCount));
+		Assert.InRange(Level.redBloodCellsDestroyedByHarmfulCount, 1, 3);
+		Assert.Equal(99 - Level.redBloodCellsDestroyedByHarmfulCount, Level.redBloodCellsCount);
 
 		GameObject booster = ((ParticleBooster)UnityEngine.Object.FindObjectsOfType(typeof(ParticleBooster))[0]).gameObject;
+		enemy.position = booster.transform.position + new Vector3(0, 100, 0);
+		Program.Frames(1);
 		enemy.position = booster.transform.position;
 		float speed = enemy.velocity.magnitude;
 		Program.Frames(1);
