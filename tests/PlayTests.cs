@@ -108,7 +108,7 @@ public class PlayTests : Play
 
 		Rigidbody enemy = Particles(PARTICLE_TAG.DestroyHarmful)[0];
 		Face(enemy, 6);
-		Run("wait 0.1 l2 wait 2");
+		Run("wait 0.1 l2 l2 wait 2");
 		Assert.Equal((1, 1, 600), (Level.destroyedByCapture, Level.harmfulCount, Level.points + Level.score));
 		Assert.False(enemy.gameObject.activeSelf);
 	}
