@@ -39,6 +39,24 @@ public abstract class Play : IDisposable
 		return UnityEngine.Object.FindObjectsOfType(typeof(Rigidbody)).Cast<Rigidbody>().Where(r => r.tag == tag).ToArray();
 	}
 
+	/// <summary>The point of the tunnel's path nearest to this one: the path is the loop through
+	/// Levels/level_1's vertices, and the tunnel reaches 20 from it, a little more on the inside of
+	/// its bends.</summary>
+	protected static Vector3 OnThePath(Vector3 point)
+	{
+		Vector3[] v = ((GameObject)Resources.Load("Levels/level_1")).GetComponent<MeshFilter>().sharedMesh.vertices;
+		Vector3 nearest = v[0];
+		for (int i = 0; i < v.Length; i++)
+		{
+			Vector3 a = v[i], ab = v[(i + 1) % v.Length] - a;
+			Vector3 on = a + ab * Math.Clamp(Vector3.Dot(point - a, ab) / Vector3.Dot(ab, ab), 0, 1);
+			if (Vector3.Distance(point, on) < Vector3.Distance(point, nearest)) nearest = on;
+		}
+		return nearest;
+	}
+
+	protected static float FromThePath(Vector3 point) { return Vector3.Distance(point, OnThePath(point)); }
+
 	/// <summary>From How to Play to a new game at level 1.</summary>
 	protected static string NewGame() { return Run("o up o"); }
 
@@ -46,12 +64,16 @@ public abstract class Play : IDisposable
 	protected static readonly Vector3 OutOfTheFlow = new Vector3(0, 500, 0);
 
 	/// <summary>Puts the player level with the particle, some way behind it on its course, and turns
-	/// it to face the particle, so that the particle keeps in the line of sight as it moves.</summary>
+	/// it to face the particle, so that the particle keeps in the line of sight as it moves. Where
+	/// that spot is near or past the tunnel's wall, the player goes ahead of the particle instead,
+	/// or else toward the path, so that no wall stands between them.</summary>
 	protected static void Face(Rigidbody target, float distance = 8)
 	{
 		Vector3 away = target.velocity.magnitude > 1 ? target.velocity : Player.transform.forward;
 		away.y = 0;
 		Player.transform.position = target.position - away.normalized * distance;
+		if (FromThePath(Player.transform.position) > 19) Player.transform.position = target.position + away.normalized * distance;
+		if (FromThePath(Player.transform.position) > 19) Player.transform.position = target.position + (OnThePath(target.position) - target.position).normalized * distance;
 		Player.transform.rotation = Quaternion.LookRotation(target.position - Player.transform.position);
 	}
 

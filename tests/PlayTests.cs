@@ -19,6 +19,8 @@ public class PlayTests : Play
 		Run("ly=-1 rx=1 wait 0.5 ly=0 rx=0");
 		Assert.True(Vector3.Distance(start, Player.transform.position) > 20);
 		Assert.NotEqual(yaw, Player.transform.eulerAngles.y);
+		Run("ly=-1 wait 5 ly=0");
+		Assert.InRange(FromThePath(Player.transform.position), 0, 22);
 		Run("ry=-1 wait 1 ry=0");
 		Assert.Equal(290, Player.transform.eulerAngles.x, 1);
 		Run("ry=1 wait 1 ry=0");
@@ -54,10 +56,17 @@ public class PlayTests : Play
 	}
 
 	[Fact]
-	public void LaserHitsTheNearestParticlePastOneAroundThePlayer()
+	public void LaserHitsTheNearestParticlePastOneAroundThePlayerAndStopsAtTheWall()
 	{
 		NewGame();
 		Rigidbody near = Particles(PARTICLE_TAG.DestroyHarmful)[0], far = Particles(PARTICLE_TAG.DestroyHarmful)[1], around = Particles(PARTICLE_TAG.Bonus)[0];
+		Vector3 outward = new Vector3(near.position.x, 0, near.position.z).normalized;
+		Player.transform.position = near.position + outward * 45;
+		Player.transform.rotation = Quaternion.LookRotation(-outward);
+		Run("r1");
+		Assert.Equal((true, true), (near.gameObject.activeSelf, Move.laserGun.audio.isPlaying));
+		Assert.Null(GameObject.Find("crossHair"));
+
 		Face(near);
 		far.position = near.position + Player.transform.forward * 10;
 		around.position = Player.transform.position;
@@ -72,6 +81,8 @@ public class PlayTests : Play
 		Rigidbody enemy = Particles(PARTICLE_TAG.DestroyHarmful)[0];
 		GameObject booster = ((ParticleBooster)UnityEngine.Object.FindObjectsOfType(typeof(ParticleBooster))[0]).gameObject;
 		Run("wait 2.5");
+		enemy.position = booster.transform.position + new Vector3(0, 100, 0);
+		Program.Frames(1);
 		float cruising = enemy.velocity.magnitude;
 		for (int meeting = 1; meeting <= 2; meeting++)
 		{
@@ -104,7 +115,7 @@ public class PlayTests : Play
 		}
 		Assert.Equal((2, 1, 300), (Level.bonusMultipleStoreCount, Level.bonusRedBloodCellCount, Level.points + Level.score));
 		Assert.Equal(100, Level.totalRedBloodCellsCount);
-		Assert.True(cell.gameObject.activeSelf);
+		Assert.Equal(Level.redBloodCellsCount, Particles(PARTICLE_TAG.Protect).Length);
 
 		Rigidbody enemy = Particles(PARTICLE_TAG.DestroyHarmful)[0];
 		Face(enemy, 6);
@@ -144,6 +155,9 @@ public class PlayTests : Play
 		Vector3 held = cholesterol.position;
 		Run("wait 0.5");
 		Assert.Equal(held, cholesterol.position);
+
+		Run("wait 20");
+		Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(Rigidbody)).Cast<Rigidbody>().Where(r => r.tag != "Untagged"), r => Assert.InRange(FromThePath(r.position), 0, 22));
 	}
 
 	[Fact]

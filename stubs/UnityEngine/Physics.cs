@@ -1,10 +1,13 @@
 /*
  * Stand-in for the Unity engine's physics and camera (not a physics engine): bodies move by their
- * velocity, spheres meet spheres, rays hit spheres. No bounce, friction, spin or mesh contacts;
- * mesh colliders take part in neither contacts nor raycasts, and raycasts pass through triggers.
+ * velocity, spheres meet spheres, rays hit spheres and mesh colliders' triangles (either face).
+ * A body whose step would cross such a triangle bounces off it and stays put for that step; a
+ * character controller slides along it. No friction, spin or contact messages with meshes;
+ * spheres pass through each other, and raycasts pass through triggers.
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -56,7 +59,19 @@ namespace UnityEngine
 	{
 		public float radius = 0.5f;
 		internal override float Radius { get { return radius; } }
-		public void Move(Vector3 motion) { transform.position += motion; }
+		/// <summary>Moves by the motion less its part into a wall that it would cross; not at all
+		/// if it still crosses one.</summary>
+		public void Move(Vector3 motion)
+		{
+			Vector3 p = transform.position;
+			Physics.Wall wall;
+			if (Physics.Crosses(p, p + motion, out wall))
+			{
+				motion -= wall.normal * Vector3.Dot(motion, wall.normal);
+				if (Physics.Crosses(p, p + motion, out wall)) return;
+			}
+			transform.position = p + motion;
+		}
 	}
 
 	public class MeshCollider : Collider
@@ -95,6 +110,85 @@ namespace UnityEngine
 	{
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
+		/// <summary>A triangle of a mesh collider in world space: corner a, edges e1 and e2, unit normal,
+		/// twice its area, and a sphere around it.</summary>
+		internal struct Wall
+		{
+			public Vector3 a, e1, e2, normal, center;
+			public float area2, radius;
+			public MeshCollider collider;
+		}
+
+		static int wallsFrame = -1;
+		static List<(MeshCollider, Mesh)> wallsOf = new List<(MeshCollider, Mesh)>();
+		static List<Wall> walls = new List<Wall>();
+
+		/// <summary>The triangles of the enabled mesh colliders, worked out once a frame, or again when
+		/// the colliders or their meshes change.</summary>
+		static List<Wall> Walls()
+		{
+			List<(MeshCollider, Mesh)> now = new List<(MeshCollider, Mesh)>();
+			foreach (MeshCollider c in Object.FindObjectsOfType(typeof(MeshCollider)))
+			{
+				if (c.enabled && c.sharedMesh != null) now.Add((c, c.sharedMesh));
+			}
+			if (wallsFrame == Time.frameCount && now.SequenceEqual(wallsOf)) return walls;
+			wallsFrame = Time.frameCount;
+			wallsOf = now;
+			walls = new List<Wall>();
+			foreach (var (c, mesh) in now)
+			{
+				Matrix4x4 m = c.transform.localToWorldMatrix;
+				Vector3[] v = Array.ConvertAll(mesh.vertices, m.MultiplyPoint);
+				int[] t = mesh.triangles;
+				for (int i = 0; i + 2 < t.Length; i += 3)
+				{
+					Wall w = new Wall { a = v[t[i]], e1 = v[t[i + 1]] - v[t[i]], e2 = v[t[i + 2]] - v[t[i]], collider = c };
+					Vector3 cross = Vector3.Cross(w.e1, w.e2);
+					w.area2 = cross.magnitude;
+					w.normal = cross.normalized;
+					w.center = w.a + (w.e1 + w.e2) / 3;
+					w.radius = Math.Max((w.a - w.center).magnitude, Math.Max((v[t[i + 1]] - w.center).magnitude, (v[t[i + 2]] - w.center).magnitude));
+					walls.Add(w);
+				}
+			}
+			return walls;
+		}
+
+		/// <summary>Whether a point of the triangle's plane lies on it; neighbours overlap a little, so
+		/// that nothing slips between them.</summary>
+		static bool OnWall(Wall w, Vector3 point)
+		{
+			const float slack = 1e-4f;
+			Vector3 q = point - w.a;
+			float u = Vector3.Dot(Vector3.Cross(q, w.e2), w.normal) / w.area2, v = Vector3.Dot(Vector3.Cross(w.e1, q), w.normal) / w.area2;
+			return u >= -slack && v >= -slack && u + v <= 1 + slack;
+		}
+
+		/// <summary>The first wall that a move from one point to another crosses: one whose plane the
+		/// end reaches or passes, from either side. A start on a plane crosses nothing there.</summary>
+		internal static bool Crosses(Vector3 from, Vector3 to, out Wall wall) { return Crosses(Walls(), from, to, out wall); }
+
+		static bool Crosses(List<Wall> walls, Vector3 from, Vector3 to, out Wall wall)
+		{
+			wall = new Wall();
+			float first = float.PositiveInfinity, reach = (to - from).magnitude;
+			foreach (Wall w in walls)
+			{
+				Vector3 d = from - w.center;
+				if (Vector3.Dot(d, d) > (w.radius + reach) * (w.radius + reach)) continue;
+				float d0 = Vector3.Dot(from - w.a, w.normal), d1 = Vector3.Dot(to - w.a, w.normal);
+				if (d0 == 0 || (d0 > 0 ? d1 > 0 : d1 < 0)) continue;
+				float t = d0 / (d0 - d1);
+				if (t < first && OnWall(w, from + (to - from) * t))
+				{
+					first = t;
+					wall = w;
+				}
+			}
+			return wall.collider != null;
+		}
+
 		static List<Collider> Spheres()
 		{
 			List<Collider> list = new List<Collider>();
@@ -108,6 +202,7 @@ namespace UnityEngine
 		/// <summary>Moves the bodies, then sends one enter message each to spheres that begin to meet.</summary>
 		internal static void Step(float deltaTime)
 		{
+			List<Wall> walls = Walls();
 			foreach (GameObject g in Engine.objects.ToArray())
 			{
 				Rigidbody rb = g.activeInHierarchy ? g.rigidbody : null;
@@ -117,7 +212,9 @@ namespace UnityEngine
 				if ((rb.constraints & RigidbodyConstraints.FreezePositionX) != 0) next.x = p.x;
 				if ((rb.constraints & RigidbodyConstraints.FreezePositionY) != 0) next.y = p.y;
 				if ((rb.constraints & RigidbodyConstraints.FreezePositionZ) != 0) next.z = p.z;
-				rb.position = next;
+				Wall wall;
+				if (Crosses(walls, p, next, out wall)) rb.velocity -= wall.normal * (2 * Vector3.Dot(rb.velocity, wall.normal));
+				else rb.position = next;
 			}
 
 			List<Collider> spheres = Spheres();
@@ -152,7 +249,8 @@ namespace UnityEngine
 
 		static bool Detects(Collider c) { Rigidbody rb = c.rigidbody; return rb != null && rb.detectCollisions; }
 
-		/// <summary>The nearest sphere that the ray enters; one around its origin does not count.</summary>
+		/// <summary>The nearest sphere that the ray enters, or wall that it meets; a sphere around its
+		/// origin does not count.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
@@ -170,6 +268,17 @@ namespace UnityEngine
 				{
 					best = distance;
 					hitInfo = new RaycastHit { point = ray.GetPoint(distance), distance = distance, collider = s };
+				}
+			}
+			foreach (Wall w in Walls())
+			{
+				float d0 = Vector3.Dot(ray.origin - w.a, w.normal), along = Vector3.Dot(ray.direction, w.normal);
+				if (d0 == 0 || along == 0 || (d0 > 0) == (along > 0)) continue;
+				float distance = -d0 / along;
+				if (distance < best && OnWall(w, ray.GetPoint(distance)))
+				{
+					best = distance;
+					hitInfo = new RaycastHit { point = ray.GetPoint(distance), distance = distance, collider = w.collider };
 				}
 			}
 			return hitInfo.collider != null;
