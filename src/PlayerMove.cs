@@ -1054,7 +1054,7 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 			yield break;
 		
 		gripperButtonBusy = true;
-		if(gripperBoltDestroyON) 
+		if(gripperBoltDestroyON || gripperStoreON) 
 		{
 			yield return new WaitForSeconds(0.1f);
 		}

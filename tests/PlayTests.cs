@@ -107,8 +107,10 @@ public class PlayTests : Play
 		Run("l1 wait 1");
 		foreach (Rigidbody bonus in Particles(PARTICLE_TAG.BonusMultiple))
 		{
+			foreach (Rigidbody near in Particles(PARTICLE_TAG.Bonus).Concat(Particles(PARTICLE_TAG.DestroyOther)))
+				if (Vector3.Distance(near.position, bonus.position) < 15) near.position = -OutOfTheFlow;
 			Face(bonus, 6);
-			Run("wait 0.1 l2");
+			Run("wait 0.1 l2 l1");
 			Player.transform.position = OutOfTheFlow;
 			Run("wait 3");
 			Assert.False(bonus.gameObject.activeSelf);
