@@ -3,7 +3,7 @@
  * then answers lookups from that list. Textures can be found by exact name, by name prefix, by
  * names lacking one or two substrings, or all at once. ExtractScaleFromName parses scale pairs
  * from the suffix of a texture name, and Randomize shuffles a list in place. Lookups find nothing
- * until Start has run. The list is static and Start only appends to it.
+ * until Start has run. The list is static and Start fills it afresh.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -17,6 +17,7 @@ public class ParticleTextures : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
+        particleTextures.Clear();
         Object[] particleTexturesArray = Resources.LoadAll("Textures/Particles");
         Texture2D rTexture2D = (Texture2D)particleTexturesArray[Random.Range(0, particleTexturesArray.Length)];
         

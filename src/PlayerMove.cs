@@ -312,12 +312,12 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 			if(particleCount==0) 
 				continue;
 				
-			idx2 = UnityEngine.Random.Range(0, textureList.Count - 1);
+			idx2 = UnityEngine.Random.Range(0, textureList.Count);
 			textureName = textureList[idx2].name;
 			textureList.RemoveAt(idx2);
 				
 			scaleList = ParticleTextures.ExtractScaleFromName(textureName);
-			int textScale = UnityEngine.Random.Range(0, scaleList.Count - 1);
+			int textScale = UnityEngine.Random.Range(0, scaleList.Count);
 				
 			switch(categoryIdx) 
 			{
@@ -1343,7 +1343,7 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 					{
 						particleSystem[i] = Instantiate(explosion_yellow, rb.transform.position, rb.transform.rotation) as ParticleSystem;
 					}
-					else if(colorNames[i].StartsWith("white") || textureName.StartsWith("grey"))
+					else if(colorNames[i].StartsWith("white") || colorNames[i].StartsWith("grey"))
 					{
 						particleSystem[i] = Instantiate(explosion_white, rb.transform.position, rb.transform.rotation) as ParticleSystem;
 					}
@@ -1400,6 +1400,7 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 			ParticleInformation newParticle = new ParticleInformation(levelInformation.particleList[0]);
 			newParticle.count = 1;
 			SetupInactiveLevelParticles(newParticle);
+			go = levelParticles[levelParticles.Count - 1];
 		}
         statisticsLevel.redBloodCellsCount++;
         statisticsLevel.totalRedBloodCellsCount++;
@@ -1548,7 +1549,7 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 						statisticsLevel.otherMissed--;
 						if( statisticsLevel.level <= maxVoiceHintLevel && lastHintTime < Time.time) 
 						{
-							bool randB = (UnityEngine.Random.Range(0, 1) == 0) ? false : true;
+							bool randB = (UnityEngine.Random.Range(0, 2) == 0) ? false : true;
 							hintFlag = !hintFlag;
 							lastHintTime = Time.time + 30;
 							if(hintFlag) 
@@ -1639,7 +1640,7 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 			}
 			if(statisticsLevel.points > 300) 
 			{
-				pointsPerUpdate = Mathf.CeilToInt(statisticsLevel.points / 300) * pointsPerUpdate;
+				pointsPerUpdate = Mathf.CeilToInt(statisticsLevel.points / 300f) * pointsPerUpdate;
 			}
 			
 			if(statisticsLevel.points > pointsPerUpdate) 
@@ -1933,6 +1934,7 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 	public void PauseGame() 
 	{
 		gamePaused = true;
+		bPressCounter = 0;
 		EnableGamePlaying(false, false);
 		// Scene Main Menu
 		((SceneMainMenu)GetComponent(typeof(SceneMainMenu))).enabled = true;

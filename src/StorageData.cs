@@ -357,10 +357,11 @@ public class Storage
 		// Check if we have a save game
 		
 		string filePath = PlatformDataPath()+string.Format(settingsFilePath,UserName());
+		Stream stream = null;
 		
 		try
 		{
-			Stream stream = File.Open(filePath, FileMode.Open);
+			stream = File.Open(filePath, FileMode.Open);
 			BinaryFormatter bf = new BinaryFormatter();
 			
 			// The binder resolves stored type names against the running assembly and rejects any
@@ -376,6 +377,7 @@ public class Storage
 		}
 		catch
 		{
+			if(null != stream) stream.Close();
 			Debug.Log("Unable to load settings. User: "+UserName());
 		}
 		
@@ -394,13 +396,14 @@ public class Storage
 	public static bool Load(out StatisticsGame data)
 	{
         data = new StatisticsGame();
+		Stream stream = null;
 
 		try
 		{
 	        // Check if we have a save game
             string filePath = PlatformDataPath()+string.Format(statisticsGameFilePath,UserName());
 			
-			Stream stream = File.Open(filePath, FileMode.Open);
+			stream = File.Open(filePath, FileMode.Open);
 			BinaryFormatter bf = new BinaryFormatter();
 			
 			bf.Binder = new VersionDeserializationBinder();
@@ -411,6 +414,7 @@ public class Storage
 		}
 		catch
 		{
+			if(null != stream) stream.Close();
 			Debug.Log("Unable to load game statistics data. User: "+UserName());			
 		}
 						
@@ -432,6 +436,7 @@ public class Storage
 	public static bool Load(out StatisticsLevel data,int level)
 	{
         data = new StatisticsLevel();
+		Stream stream = null;
 		
 		// Check if we have a save game
 
@@ -439,7 +444,7 @@ public class Storage
 		{
             string filePath = PlatformDataPath()+string.Format(statisticsLevelFilePath,UserName(),level);
 			
-			Stream stream = File.Open(filePath, FileMode.Open);
+			stream = File.Open(filePath, FileMode.Open);
 			BinaryFormatter bf = new BinaryFormatter();
 			
 			bf.Binder = new VersionDeserializationBinder();
@@ -452,6 +457,7 @@ public class Storage
 		}
 		catch
 		{
+			if(null != stream) stream.Close();
     		Debug.Log("Unable to load statistics data for level "+level+". User: "+UserName());
 		}
 
@@ -494,13 +500,13 @@ public class Storage
         
         data = new CreatorLevelInformation();
         data.level = level;
+        FileStream file = null;
         
         // Check if we have a save game
         try
         {
             filePath = PlatformDataPath()+ string.Format(creatorLevelFilePath, level);
 
-            FileStream file = null;
             try
             {
                 file = new FileStream(filePath, FileMode.Open);
@@ -535,6 +541,7 @@ public class Storage
         }
         catch
         {
+            if(null != file) file.Close();
             Debug.Log("Unable to load creator level information for level:" + level +" path:"+filePath);
         }
         
