@@ -884,14 +884,11 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 						levelParticles.Remove(go);
 						Vector3 nextPosition = ray.GetPoint(item * distanceIncrement);
 						go.transform.position = GetVector3offset(nextPosition, offset, verticeIdx);
-						float yAngleVelocity = levelTunnel.transform.localEulerAngles.y ;
-						float yAngleDirection = 0f;
-						yAngleDirection = yAngleVelocity;
 						go.rigidbody.velocity = Vector3.zero;
 						pc = go.GetComponent<ParticleCollision>();
 						pc.velocityStored = direction * levelInformation.bloodFlowVelocity;
-						yAngleDirection = UnityEngine.Random.Range(0, 359); 
-						direction = new Vector3(Mathf.Sin(0.0174532924f * yAngleDirection), 0.0f ,Mathf.Cos(0.0174532924f * yAngleDirection));
+						float yAngleDirection = UnityEngine.Random.Range(0, 359); 
+						direction = new Vector3(Mathf.Sin(Mathf.Deg2Rad * yAngleDirection), 0.0f ,Mathf.Cos(Mathf.Deg2Rad * yAngleDirection));
 						pc.angularVelocityStored = direction * particleAngularVelocity;
 						go.rigidbody.isKinematic = true;
 						go.SetActive(true);
@@ -1602,23 +1599,23 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 		}	
 		else if(go.tag == PARTICLE_TAG.DestroyLaser) 
 		{
-			points = (int) (PARTICLE_POINTS.DestroyLaser);
+			points = PARTICLE_POINTS.DestroyLaser;
 		}	
 		else if(go.tag == PARTICLE_TAG.DestroyMagnet) 
 		{
-			points = (int) (PARTICLE_POINTS.DestroyMagnet);
+			points = PARTICLE_POINTS.DestroyMagnet;
 		}	
 		else if(go.tag == PARTICLE_TAG.DestroyCapture) 
 		{
-			points = (int) (PARTICLE_POINTS.DestroyCapture);
+			points = PARTICLE_POINTS.DestroyCapture;
 		}	
 		else if(go.tag == PARTICLE_TAG.Bonus) 
 		{
-			points = (int) (PARTICLE_POINTS.Bonus);
+			points = PARTICLE_POINTS.Bonus;
 		}	
 		else if(go.tag == PARTICLE_TAG.BonusMultiple) 
 		{
-			points = (int) (PARTICLE_POINTS.BonusMultiple);
+			points = PARTICLE_POINTS.BonusMultiple;
 		}
 		if(points > 0) 
 		{
