@@ -266,7 +266,7 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 		// RedBloodCells...
 		List<Vector2> scaleList;
 		string textureName;
-		int idx2;
+		int textureIdx;
 		int particleCount;
 		int split = Mathf.RoundToInt(statisticsLevel.redBloodCellsCount * 0.3f);
 		if(0==split) // not enough to break into group
@@ -312,12 +312,12 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 			if(particleCount==0) 
 				continue;
 				
-			idx2 = UnityEngine.Random.Range(0, textureList.Count);
-			textureName = textureList[idx2].name;
-			textureList.RemoveAt(idx2);
+			textureIdx = UnityEngine.Random.Range(0, textureList.Count);
+			textureName = textureList[textureIdx].name;
+			textureList.RemoveAt(textureIdx);
 				
 			scaleList = ParticleTextures.ExtractScaleFromName(textureName);
-			int textScale = UnityEngine.Random.Range(0, scaleList.Count);
+			int scaleIdx = UnityEngine.Random.Range(0, scaleList.Count);
 				
 			switch(categoryIdx) 
 			{
@@ -328,31 +328,31 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 				statisticsLevel.bonusMissedCount += particleCount;
 				break;
 				case 1: // BonusMultiple
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.BonusMultiple, 1.5f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.BonusMultiple, 1.5f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalBonusMultipleCount += particleCount;
 				statisticsLevel.bonusMultipleMissedCount += particleCount;
 				break;
 				case 2: // BonusMultiple
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.BonusMultiple, 3.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.BonusMultiple, 3.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalBonusMultipleCount += particleCount;
 				statisticsLevel.bonusMultipleMissedCount += particleCount;
 				break;
 				case 3: // BonusMultiple
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.BonusMultiple, 1.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.BonusMultiple, 1.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalBonusMultipleCount += particleCount;
 				statisticsLevel.bonusMultipleMissedCount += particleCount;
 				break;
 				case 4: // BonusMultiple
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.BonusMultiple, 5.5f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.BonusMultiple, 5.5f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalBonusMultipleCount += particleCount;
 				statisticsLevel.bonusMultipleMissedCount += particleCount;
 				break;
 				case 5: // BonusMultiple
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.BonusMultiple, 9.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.BonusMultiple, 9.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalBonusMultipleCount += particleCount;
 				statisticsLevel.bonusMultipleMissedCount += particleCount;
@@ -370,67 +370,67 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 				statisticsLevel.otherMissed += particleCount;
 				break;
 				case 8: // DestroyHarmful
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyHarmful, 5.0f, 8.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyHarmful, 5.0f, 8.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalHarmfulCount += particleCount;
 				statisticsLevel.harmfulCount += particleCount;
 				break;
 				case 9: // DestroyHarmful
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyHarmful, 5.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyHarmful, 5.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalHarmfulCount += particleCount;
 				statisticsLevel.harmfulCount += particleCount;
 				break;
 				case 10: // DestroyHarmful
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyHarmful, 1.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyHarmful, 1.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalHarmfulCount += particleCount;
 				statisticsLevel.harmfulCount += particleCount;
 				break;
 				case 11: // DestroyOther
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 3.5f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 3.5f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalOtherCount += particleCount;
 				statisticsLevel.otherMissed += particleCount;
 				break;
 				case 12: // DestroyOther
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 1.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 1.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalOtherCount += particleCount;
 				statisticsLevel.otherMissed += particleCount;
 				break;
 				case 13: // DestroyOther
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 5.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 5.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalOtherCount += particleCount;
 				statisticsLevel.otherMissed += particleCount;
 				break;
 				case 14: // DestroyOther
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 5.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 5.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalOtherCount += particleCount;
 				statisticsLevel.otherMissed += particleCount;
 				break;
 				case 15: // DestroyOther
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 6.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 6.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalOtherCount += particleCount;
 				statisticsLevel.otherMissed += particleCount;
 				break;
                 case 16: // DestroyLaser
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyLaser, 5.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyLaser, 5.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalOtherCount += particleCount;
 				statisticsLevel.otherMissed += particleCount;
 				break;
 				case 17: // DestroyOther
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 3.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyOther, 3.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalOtherCount += particleCount;
 				statisticsLevel.otherMissed += particleCount;
 				break;								
                 case 18: // DestroyCapture 
-				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyCapture, 5.0f, 0.0f, textureName, scaleList[textScale]);
+				pi = new ParticleInformation(allGO[categoryIdx], particleCount, PARTICLE_TAG.DestroyCapture, 5.0f, 0.0f, textureName, scaleList[scaleIdx]);
 				levelInformation.particleList.Add(pi);
 				statisticsLevel.totalOtherCount += particleCount;
 				statisticsLevel.otherMissed += particleCount;
@@ -1758,8 +1758,8 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 		
 		gripperTriggerCollider = player1.GetComponent<SphereCollider>();
 		gripperTriggerCollider.enabled = false;	
-		GameObject player = GameObject.FindWithTag("MainCamera");
-		playerCamera = player.camera;
+		GameObject mainCamera = GameObject.FindWithTag("MainCamera");
+		playerCamera = mainCamera.camera;
 		
 		playerInfoText = GameObject.Find("playerInfoText");
 		playerInfoText.SetActive(false);
@@ -1785,8 +1785,8 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 	void Start() 
 	{
 		// Ensure we set a value for InstallTime (only when none is stored yet)
-		string dummy = Information.getGameData("InstallTime");
-		if (string.IsNullOrEmpty(dummy)) 
+		string installTime = Information.getGameData("InstallTime");
+		if (string.IsNullOrEmpty(installTime)) 
 		{
 			Information.putGameData("InstallTime", Time.time.ToString());
 		}

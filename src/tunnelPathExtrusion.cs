@@ -163,11 +163,11 @@ public class tunnelPathExtrusion : MonoBehaviour
 			// first edge that starts at v3, pushes v2's point to the front of sections and steps
 			// along that edge. Because of the front insertion the list ends up in reverse walk
 			// order, and a pass that finds no edge changes nothing.
-			for(int num1 = 0; num1 < precomputedEdgesLevel.Length; num1++)
+			for(int pass = 0; pass < precomputedEdgesLevel.Length; pass++)
 			{
-				for(int num2 = 0; num2 < precomputedEdgesLevel.Length; num2++)
+				for(int edgeIdx = 0; edgeIdx < precomputedEdgesLevel.Length; edgeIdx++)
 				{
-					if (precomputedEdgesLevel[num2].vertexIndex[0] == v3)
+					if (precomputedEdgesLevel[edgeIdx].vertexIndex[0] == v3)
 					{
 						section = new ExtrudedSection();
 						section.point = levelGO.transform.position + levelMesh.vertices[v2];
@@ -177,7 +177,7 @@ public class tunnelPathExtrusion : MonoBehaviour
 						v2 = v3;
 						
 						// take the other side (vertices which are on the left)
-						v3 = precomputedEdgesLevel[num2].vertexIndex[1];
+						v3 = precomputedEdgesLevel[edgeIdx].vertexIndex[1];
 						
 						// break from the for-loop and look for the next vertice to the left
 						break;
