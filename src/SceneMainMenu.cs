@@ -217,7 +217,7 @@ public class SceneMainMenu : MonoBehaviour {
 	//PlayAClip
 	void PlayAClip(AudioClip ac) {
 		
-		AudioSource audioMenu = GameObject.Find("MainAudio").GetComponent<AudioSource>() as AudioSource;
+		AudioSource audioMenu = GameObject.Find("MainAudio").GetComponent<AudioSource>();
 		audioMenu.audio.volume = .2f;
 		audioMenu.audio.loop = false;
 		audioMenu.audio.clip = ac;
@@ -283,7 +283,7 @@ public class SceneMainMenu : MonoBehaviour {
 			GUILayout.EndHorizontal();
 			}
 			if (includeQuit) {
-		GUILayout.BeginHorizontal();;	
+		GUILayout.BeginHorizontal();	
 			GUI.skin = screen720p ? OUYATextureSkin_720p : OUYATextureSkin;
 			GUILayout.Label(texture_Button_Y);
 			GUI.skin = screen720p ? OUYALabelSkin_720p : OUYALabelSkin;
@@ -510,7 +510,7 @@ public class SceneMainMenu : MonoBehaviour {
 			
 			// Display the price of the FIRST product!
 			List<Product> pl = OuyaGameObject.Singleton.ProductList();
-			float price = (pl == null || pl.Count == 0) ? (float)0.0 : (float)pl[0].localPrice;
+			float price = (pl == null || pl.Count == 0) ? 0f : (float)pl[0].localPrice;
 			if (price > 0) {
 				str += " (" + price.ToString("0.00") + ")";
 			}

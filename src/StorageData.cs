@@ -332,12 +332,8 @@ public class Storage
 	
 	static string PlatformDataPath()
 	{
-		string persistentDataPath = string.Empty;
-		
-            // The path ends with a separator so the file name patterns can be appended directly.
-            persistentDataPath = Application.persistentDataPath + "/";
-
-        return persistentDataPath;
+		// The path ends with a separator so the file name patterns can be appended directly.
+		return Application.persistentDataPath + "/";
 	}
 	#endregion
 
@@ -470,9 +466,7 @@ public class Storage
     public static void Save(CreatorLevelInformation data)
     {
         // the file is overwritten if it already exists
-        string filePath = string.Empty;
-                    
-        filePath = PlatformDataPath() + string.Format(creatorLevelFilePath, data.level);
+        string filePath = PlatformDataPath() + string.Format(creatorLevelFilePath, data.level);
         
         try
         {
@@ -555,10 +549,9 @@ public class Storage
     /// </summary>
     public static bool CreatorLevelExists(int level)
     {
-        bool exists = false;
         string filePath = PlatformDataPath()+string.Format(creatorLevelFilePath, level);
         
-        exists = File.Exists(filePath);
+        bool exists = File.Exists(filePath);
 
         if(!exists)
         {
