@@ -970,7 +970,7 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 	
 	public void OnParticleCollisionEnterCallback(Collision col, Rigidbody rb) 
 	{
-	    GameObject particle = null != rb.gameObject? rb.gameObject : null;
+	    GameObject particle = rb.gameObject;
 
 		if(particle == null) 
 		{		
