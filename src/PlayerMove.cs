@@ -143,11 +143,7 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 	{
 		if(!gamePaused) 
 		{
-			bPressCounter++;
-			if(bPressCounter==1) 
-				PauseGame();
-			if(bPressCounter>1) 
-				bPressCounter=0;
+			PauseGame();
 		}
 		Debug.Log(MethodInfo.GetCurrentMethod().ToString());		
 	}
@@ -194,8 +190,6 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 			}
 		}
 	}	
-		
-	private int bPressCounter = 0;
 	
 	public StatisticsGame GetGameStatistics()
 	{
@@ -1931,7 +1925,6 @@ public class PlayerMove : MonoBehaviour, GameSettings.IGameSettingsListener, Ouy
 	public void PauseGame() 
 	{
 		gamePaused = true;
-		bPressCounter = 0;
 		EnableGamePlaying(false, false);
 		// Scene Main Menu
 		((SceneMainMenu)GetComponent(typeof(SceneMainMenu))).enabled = true;
